@@ -1,0 +1,7 @@
+public enum ADType
+{
+    All,
+    Rewarded,
+    Interstitial,
+    Banner
+}
