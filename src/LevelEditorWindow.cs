@@ -63,9 +63,9 @@ public class LevelEditorWindow : UIElement
         {
             Vector3 pressPoint = MouseController.PressPoint();
 
-            // Adding 0.5 before the int cast rounds to the nearest tile for positive coordinates:
-            // x 2.6 gives 3, x 2.4 gives 2. The press point's z is used as the grid's second axis.
-            var pressVector = new Vector2Int((int)(pressPoint.x + 0.5f), (int)(pressPoint.z + 0.5f));
+            // Adding 0.5 before flooring rounds to the nearest tile: x 2.6 gives 3, x 2.4 gives 2,
+            // x -1 (the border) gives -1. The press point's z is used as the grid's second axis.
+            var pressVector = new Vector2Int(Mathf.FloorToInt(pressPoint.x + 0.5f), Mathf.FloorToInt(pressPoint.z + 0.5f));
 
             if (prefabIdx != -1)
             {

@@ -42,7 +42,7 @@ public class LevelsDatabase
     }
 
     List<LevelData> Data = new List<LevelData>();
-    XmlLevelsBase _levelBase;
+    XmlLevelsBase _levelBase = new XmlLevelsBase();
 
     public void Save(string path = fullPath)
     {
