@@ -11,7 +11,8 @@ public class DataTests
 
     private static string DataFolder()
     {
-        Application.dataPath = Directory.CreateTempSubdirectory().FullName;
+        string folder = Application.dataPath = Directory.CreateTempSubdirectory().FullName;
+        AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(folder, true);
         return Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources")).FullName;
     }
 

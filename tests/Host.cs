@@ -11,6 +11,7 @@ public class Host
 
     public Host()
     {
+        AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(Folder, true);
         Directory.CreateDirectory(Path.Combine(Folder, "Resources"));
         string repo = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(repo, "src/Resources/database.xml")))

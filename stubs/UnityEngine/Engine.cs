@@ -163,8 +163,8 @@ namespace UnityEngine
                 Activate(root, true);
         }
 
-        /// <summary>OnTriggerEnter, once, to both objects of each pair of enabled sphere colliders
-        /// that have come closer than their radii.</summary>
+        /// <summary>OnTriggerEnter, once, to both objects of each pair of enabled sphere colliders,
+        /// one of them a trigger, that have come closer than their radii.</summary>
         private static void Touch()
         {
             List<SphereCollider> colliders = Objects.Where(o => o.activeInHierarchy)
@@ -174,6 +174,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     SphereCollider a = colliders[i], b = colliders[j];
+                    if (!a.isTrigger && !b.isTrigger)
+                        continue;
                     if ((a.transform.position - b.transform.position).magnitude >= a.radius + b.radius)
                         contacts.Remove((a, b));
                     else if (contacts.Add((a, b)))

@@ -70,7 +70,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
         public override bool Equals(object other) => other is Vector2Int v && v == this;
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x}, {y})";
     }
 
     public struct Quaternion
