@@ -92,8 +92,9 @@ static class Commands
             foreach (Transform item in field.transform)
             {
                 int x = (int)Math.Round(item.position.x) + 1, y = (int)Math.Round(item.position.z) + 1;
-                if (Symbol(item) != ' ' && x >= 0 && y >= 0 && x < size.x + 2 && y < size.y + 2)
-                    cells[x, y] = Symbol(item);
+                char symbol = Symbol(item);
+                if (symbol != ' ' && x >= 0 && y >= 0 && x < size.x + 2 && y < size.y + 2)
+                    cells[x, y] = symbol;
             }
             for (int y = size.y + 1; y >= 0; y--)
                 Console.WriteLine(string.Concat(Enumerable.Range(0, size.x + 2).Select(x => cells[x, y] == 0 ? '.' : cells[x, y])));
