@@ -96,8 +96,8 @@ public class LevelEditorWindow : UIElement
 
     public void Relocate()
     {
-        // int.Parse throws on empty or non-numeric text, so the field must hold an integer.
-        int newLevelNum = int.Parse(NewLevelNumField.text);
+        // Empty or non-numeric text leaves 0, which RelocateCurrentLevel refuses.
+        int.TryParse(NewLevelNumField.text, out int newLevelNum);
         LevelEditor.Instance.RelocateCurrentLevel(newLevelNum);
     }
 
