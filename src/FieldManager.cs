@@ -89,7 +89,7 @@ public class FieldManager : MonoBehaviour
 	public void InitEmpty(Vector2Int size)
 	{
 		// A zero size keeps the current field size.
-		if ((Vector2)size == Vector2.zero) size = fieldSize;
+		if (size == Vector2Int.zero) size = fieldSize;
 
 		int[,] fillData = new int[size.x, size.y];
 		for (int i = 0; i < size.x; i++)
@@ -186,17 +186,17 @@ public class FieldManager : MonoBehaviour
 		// The loop covers the field plus a one-tile ring, and index i maps to x = i - 1. An 8-wide
 		// field spans x = -1..8, with walls at -1 and 8.
 		int edgedWidth = fieldSize.x + 2;
-		int edgedHeigth = fieldSize.y + 2;
+		int edgedHeight = fieldSize.y + 2;
 
 		for (int i = 0; i < edgedWidth; i++)
 		{
-			for (int j = 0; j < edgedHeigth; j++)
+			for (int j = 0; j < edgedHeight; j++)
 			{
 				Vector3 pos = TilePos(i - 1, j - 1);
 
 				// The ring is always walls, whatever the data says. IsWall treats outside cells
 				// the same way.
-				if (i == 0 || j == 0 || i == edgedWidth -1 || j == edgedHeigth -1)
+				if (i == 0 || j == 0 || i == edgedWidth -1 || j == edgedHeight -1)
 				{
 					Instantiate(WallPrefab, pos, Quaternion.identity, thisT);
 					continue;
@@ -227,11 +227,11 @@ public class FieldManager : MonoBehaviour
 		}
 
 		// Ñïàâíèì ïîëå;
-		Vector3 planePos = new Vector3((edgedWidth - 3) * 0.5f, 0f, (edgedHeigth - 3) * 0.5f);
+		Vector3 planePos = new Vector3((edgedWidth - 3) * 0.5f, 0f, (edgedHeight - 3) * 0.5f);
 		// planePos is the field centre: (edgedWidth - 3) / 2 = (sizeX - 1) / 2, e.g. 3.5 for tiles
 		// 0..7.
 		Transform plane = Instantiate(GroundTilePrefab, planePos, Quaternion.identity, thisT);
-		plane.localScale = new Vector3(edgedWidth, 1f, edgedHeigth);
+		plane.localScale = new Vector3(edgedWidth, 1f, edgedHeight);
 
         // Âûòàëêèâàåì íà îñòàëüíûå äåñêòîïû;
         SetPlanes();

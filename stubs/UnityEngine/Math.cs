@@ -67,7 +67,6 @@ namespace UnityEngine
         public static Vector2Int operator *(Vector2Int a, int d) => new Vector2Int(a.x * d, a.y * d);
         public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
         public override bool Equals(object other) => other is Vector2Int v && v == this;
         public override int GetHashCode() => HashCode.Combine(x, y);
     }
