@@ -118,7 +118,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        return playerPos + moveVec * 100;
+        return playerPos + moveVec * c_maxMoveDist;
     }
 
     IEnumerator Movement(Vector3 destination, float moveTime)
