@@ -81,18 +81,18 @@ public class UIManager : MonoBehaviour
     {
         LevelPanel.SetVisible(false);
 
-        Transform tr1 = PlayerController.Instance.transform;
-        Transform tr2 = FieldManager.Instance.GetFinishTransform();
+        Transform playerT = PlayerController.Instance.transform;
+        Transform finishT = FieldManager.Instance.GetFinishTransform();
 
         // Each object gets one jump with a 0–0.4 s delay, then six more with 0.5–2 s delays, so
         // the two bounce out of step.
-        ObjectJump(tr1, Random.Range(0f,0.4f));
-        ObjectJump(tr2, Random.Range(0f, 0.4f));
+        ObjectJump(playerT, Random.Range(0f,0.4f));
+        ObjectJump(finishT, Random.Range(0f, 0.4f));
 
         for (int i = 0; i < 6; i++)
         {
-            ObjectJump(tr1, Random.Range(0.5f, 2f));
-            ObjectJump(tr2, Random.Range(0.5f, 2f));
+            ObjectJump(playerT, Random.Range(0.5f, 2f));
+            ObjectJump(finishT, Random.Range(0.5f, 2f));
         }
 
         // The finish window appears after 0.5 s, while the queued jumps may still be playing.
