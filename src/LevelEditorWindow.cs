@@ -7,7 +7,6 @@ public class LevelEditorWindow : UIElement
 
     [Header("Field Size")]
     public Text XSizeText;
-    [Header("Field Size")]
     public Text YSizeText;
 
     public Slider XSlider;

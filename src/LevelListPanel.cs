@@ -5,7 +5,6 @@ public class LevelListPanel : UIElement
 {
     [Header("Buttons")]
     public Button LevelButton;
-    [Header("Buttons")]
     public Button AddLevelButton;
 
     public Transform ButtonHolder;
@@ -56,8 +55,8 @@ public class LevelListPanel : UIElement
 
             // A copy of the loop variable is needed because the for variable is shared by every
             // lambda. Without it, every button would pass the final value of i.
-            var nonIterator = i;
-            button.GetComponent<Button>().onClick.AddListener(() => { ButtonPressed(nonIterator); });
+            var buttonIdx = i;
+            button.GetComponent<Button>().onClick.AddListener(() => { ButtonPressed(buttonIdx); });
 
             SetButton(button, i);
         }
@@ -91,9 +90,9 @@ public class LevelListPanel : UIElement
     {
         // Slots fill row by row. With width 5, index 7 is column 2, row 1, so the anchors shift by
         // 2*XStep + 1*YStep.
-        Vector2Int td = new Vector2Int(positionIdx % width, positionIdx / width);
+        Vector2Int cell = new Vector2Int(positionIdx % width, positionIdx / width);
 
-        var vStep = XStep * td.x + YStep * td.y;
+        var vStep = XStep * cell.x + YStep * cell.y;
         buttonRect.anchorMin = anchorMin + vStep;
         buttonRect.anchorMax = anchorMax + vStep;
 
