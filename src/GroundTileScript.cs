@@ -7,8 +7,6 @@ public class GroundTileScript : MonoBehaviour
         // Runs after BuildField has picked currentTileColor. The shared material is changed, so
         // every renderer using it shows the colour.
         MeshRenderer renderer = transform.GetChild(0).GetComponent<MeshRenderer>();
-        Material mat = renderer.sharedMaterial;
-        mat.color = FieldManager.currentTileColor;
-        renderer.sharedMaterial = mat;
+        renderer.sharedMaterial.color = FieldManager.currentTileColor;
     }
 }
