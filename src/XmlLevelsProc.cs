@@ -150,12 +150,12 @@ public class XmlLevelsProc
 
         } else
         {
-            var bytes = Resources.Load("levels_" + stage.ToString(), typeof(TextAsset)) as TextAsset;
+            var textAsset = Resources.Load("levels_" + stage.ToString(), typeof(TextAsset)) as TextAsset;
 
-            if (bytes != null)
+            if (textAsset != null)
             {
                 XmlSerializer xml = new XmlSerializer(typeof(XmlLevels));
-                using (StringReader reader = new StringReader(bytes.text))
+                using (StringReader reader = new StringReader(textAsset.text))
                 {
                     out_levels = xml.Deserialize(reader) as XmlLevels;
                 }
